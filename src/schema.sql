@@ -1,0 +1,7 @@
+CREATE TABLE MailingMessage (
+    MessageID INTEGER PRIMARY KEY AUTOINCREMENT,
+    Subject TEXT,
+    Body TEXT,
+    ScheduleAt DATETIME,
+    Status TEXT
+);

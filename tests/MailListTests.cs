@@ -1,0 +1,158 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Mono.Data.Sqlite;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SolvoTor.Tests {
+    /// <summary>
+    /// The real forms on a database made from the schema, with the DBFile setting pointed at it
+    /// and put back afterwards.
+    /// </summary>
+    public class MailListTests : IDisposable
+    {
+        private readonly string dbFile = Path.GetTempFileName();
+        private readonly object savedDBFile;
+
+        public MailListTests() {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\SolvoTor")) {
+                savedDBFile = key.GetValue("DBFile");
+                key.SetValue("DBFile", dbFile);
+            }
+            Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
+        }
+
+        public void Dispose() {
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\SolvoTor")) {
+                if (savedDBFile == null) {
+                    key.DeleteValue("DBFile", false);
+                } else {
+                    key.SetValue("DBFile", savedDBFile);
+                }
+            }
+            File.Delete(dbFile);
+        }
+
+        private void Execute(string sql) {
+            using (SqliteConnection con = new SqliteConnection("Data Source=" + dbFile)) {
+                con.Open();
+                using (SqliteCommand cmd = new SqliteCommand(sql, con)) {
+                    cmd.ExecuteNonQuery();
+                }
+            }
+        }
+
+        // Shows the list, as the program does, on a thread of its own; fails instead of hanging.
+        private static void WithList(Action<FrmMailList> body) {
+            Exception error = null;
+            Thread thread = new Thread(() => {
+                try {
+                    using (FrmMailList list = new FrmMailList()) {
+                        list.Show();
+                        body(list);
+                    }
+                } catch (Exception ex) {
+                    error = ex;
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            Assert.True(thread.Join(60000), "a window was left open");
+            if (error != null) {
+                throw new Exception(error.Message, error);
+            }
+        }
+
+        // While the returned timer lives, the first modal window of type T that opens is answered.
+        private static IDisposable Answer<T>(Action<T> answer) where T : Form {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 100;
+            timer.Tick += (sender, e) => {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+                if (dialog != null) {
+                    timer.Stop();
+                    answer(dialog);
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static string[] Rows(FrmMailList list) {
+            return list.ListView1.Items.Cast<ListViewItem>()
+                .Select(item => string.Join("|", item.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(sub => sub.Text)))
+                .ToArray();
+        }
+
+        [Fact]
+        public void ListShowsStoredMessages() {
+            DateTime first = new DateTime(2027, 1, 2, 9, 30, 0), second = new DateTime(2027, 3, 4, 18, 0, 0);
+            Execute("insert into MailingMessage (MessageID, Subject, Body, ScheduleAt, Status) values " +
+                    "(7, 'First', 'a', '2027-01-02 09:30:00', 'Scheduled'), (9, 'Second', 'b', '2027-03-04 18:00:00', 'Stopped')");
+            WithList(list => {
+                Assert.Equal(new[] { "First|" + first + "|Scheduled", "Second|" + second + "|Stopped" }, Rows(list));
+                Assert.Equal(new object[] { "7", "9" }, list.ListView1.Items.Cast<ListViewItem>().Select(item => item.Tag));
+            });
+        }
+
+        [Fact]
+        public void AddAndEditStoreTheMessage() {
+            DateTime old = new DateTime(2027, 1, 2, 9, 30, 0), added = new DateTime(2027, 5, 6, 7, 8, 0), changed = new DateTime(2028, 2, 3, 4, 5, 0);
+            Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('Old', 'Old body', '2027-01-02 09:30:00', 'Stopped')");
+            WithList(list => {
+                bool opened = false;
+                using (Answer<FrmCompose>(compose => { opened = true; compose.Button2.PerformClick(); })) {
+                    list.Button2.PerformClick();
+                }
+                Assert.False(opened, "Edit with no row selected opened the compose window");
+
+                using (Answer<FrmCompose>(compose => {
+                    Assert.Equal("", compose.TextBox1.Text);
+                    compose.TextBox1.Text = "New";
+                    compose.TextBox2.Text = "New body";
+                    compose.DateTimePicker1.Value = added;
+                    compose.Button1.PerformClick();
+                })) {
+                    list.Button1.PerformClick();
+                }
+                Assert.Equal(new[] { "Old|" + old + "|Stopped", "New|" + added + "|Scheduled" }, Rows(list));
+
+                // Edit opens the selected message; Cancel stores nothing, OK changes all but Status.
+                list.ListView1.Items[0].Selected = true;
+                using (Answer<FrmCompose>(compose => {
+                    Assert.Equal(new object[] { "Old", "Old body", old }, new object[] { compose.TextBox1.Text, compose.TextBox2.Text, compose.DateTimePicker1.Value });
+                    compose.TextBox1.Text = "Cancelled";
+                    compose.Button2.PerformClick();
+                })) {
+                    list.Button2.PerformClick();
+                }
+                Assert.Equal("Old|" + old + "|Stopped", Rows(list)[0]);
+
+                list.ListView1.Items[0].Selected = true;
+                using (Answer<FrmCompose>(compose => {
+                    compose.TextBox1.Text = "Changed";
+                    compose.TextBox2.Text = "Changed body";
+                    compose.DateTimePicker1.Value = changed;
+                    compose.Button1.PerformClick();
+                })) {
+                    list.Button2.PerformClick();
+                }
+                Assert.Equal(new[] { "Changed|" + changed + "|Stopped", "New|" + added + "|Scheduled" }, Rows(list));
+
+                list.ListView1.Items[0].Selected = true;
+                using (Answer<FrmCompose>(compose => {
+                    Assert.Equal("Changed body", compose.TextBox2.Text);
+                    compose.Button2.PerformClick();
+                })) {
+                    list.Button2.PerformClick();
+                }
+            });
+        }
+    }
+}
