@@ -35,12 +35,15 @@ namespace SolvoTor {
             get { return _Button5; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] set
             {
+                System.EventHandler handler = new System.EventHandler(Button5_Click);
                 if (_Button5 != null)
                 {
+                    _Button5.Click -= handler;
                 }
                 _Button5 = value;
                 if (_Button5 != null)
                 {
+                    _Button5.Click += handler;
                 }
             }
         }
@@ -91,12 +94,15 @@ namespace SolvoTor {
             get { return _Button3; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)] set
             {
+                System.EventHandler handler = new System.EventHandler(Button3_Click);
                 if (_Button3 != null)
                 {
+                    _Button3.Click -= handler;
                 }
                 _Button3 = value;
                 if (_Button3 != null)
                 {
+                    _Button3.Click += handler;
                 }
             }
         }
@@ -378,9 +384,8 @@ namespace SolvoTor {
                 // connection string is rebuilt on every load, so a changed setting takes effect on
                 // the next refresh.
                 conAccess.ConnectionString = "Provider = Microsoft.Jet.OLEDB.4.0;Data Source = " + Module1.RegGetSetting("", "DBFile", AppDomain.CurrentDomain.BaseDirectory + "SolvoTorDB.mdb") + ";";
-                // The shared connection is opened and closed around each operation. If an
-                // exception skips the Close below, the connection stays open, and the next Open on
-                // it fails until it is closed.
+                // The shared connection is opened and closed around each operation; the finally
+                // below closes it even when the load fails, so the next Open can succeed.
                 conAccess.Open();
                 cmd = new OleDbCommand("select * from MailingMessage", conAccess);
                 dr = cmd.ExecuteReader();
@@ -399,11 +404,12 @@ namespace SolvoTor {
                 }
                 dr.Close();
                 cmd.Dispose();
-                conAccess.Close();
             } catch (Exception ex) {
                 // Any failure while loading is reported to the user and swallowed, so the form
                 // still opens with whatever the list held before.
                 Microsoft.VisualBasic.Interaction.MsgBox("Error load MailList." + ex.Message, Microsoft.VisualBasic.MsgBoxStyle.Critical, null);
+            } finally {
+                conAccess.Close();
             }
 
         }
@@ -449,16 +455,53 @@ namespace SolvoTor {
                     cmd = new OleDbCommand("delete from mailingmessage where MessageID=?", conAccess);
                     cmd.Parameters.AddWithValue("MessageID", ListView1.SelectedItems[0].Tag.ToString());
                     cmd.ExecuteNonQuery();
-                    conAccess.Close();
 
                 } catch (Exception ex) {
                     Microsoft.VisualBasic.Interaction.MsgBox("Delete record error:" + ex.Message, Microsoft.VisualBasic.MsgBoxStyle.Critical, null);
+                } finally {
+                    conAccess.Close();
                 }
                 // The list is reloaded whether or not the delete succeeded, so it always reflects
                 // what is actually stored.
                 LoadMailList();
             }
 
+        }
+        private void Button5_Click(object sender, System.EventArgs e) {
+            OleDbCommand cmd;
+            if (ListView1.SelectedItems.Count == 0) {
+                return;
+            }
+            try {
+                conAccess.Open();
+                // The copy is a new row with its own key and the selected message's values.
+                cmd = new OleDbCommand("insert into MailingMessage (Subject, Body, ScheduleAt, Status) select Subject, Body, ScheduleAt, Status from MailingMessage where MessageID=?", conAccess);
+                cmd.Parameters.AddWithValue("MessageID", ListView1.SelectedItems[0].Tag.ToString());
+                cmd.ExecuteNonQuery();
+            } catch (Exception ex) {
+                Microsoft.VisualBasic.Interaction.MsgBox("Clone record error:" + ex.Message, Microsoft.VisualBasic.MsgBoxStyle.Critical, null);
+            } finally {
+                conAccess.Close();
+            }
+            LoadMailList();
+        }
+        private void Button3_Click(object sender, System.EventArgs e) {
+            OleDbCommand cmd;
+            if (ListView1.SelectedItems.Count == 0) {
+                return;
+            }
+            try {
+                conAccess.Open();
+                cmd = new OleDbCommand("update MailingMessage set Status=? where MessageID=?", conAccess);
+                cmd.Parameters.AddWithValue("Status", "Stopped");
+                cmd.Parameters.AddWithValue("MessageID", ListView1.SelectedItems[0].Tag.ToString());
+                cmd.ExecuteNonQuery();
+            } catch (Exception ex) {
+                Microsoft.VisualBasic.Interaction.MsgBox("Stop record error:" + ex.Message, Microsoft.VisualBasic.MsgBoxStyle.Critical, null);
+            } finally {
+                conAccess.Close();
+            }
+            LoadMailList();
         }
     }
 }

@@ -38,13 +38,17 @@ namespace SolvoTor.Tests {
             File.Delete(dbFile);
         }
 
-        private void Execute(string sql) {
+        private object Execute(string sql) {
             using (SqliteConnection con = new SqliteConnection("Data Source=" + dbFile)) {
                 con.Open();
                 using (SqliteCommand cmd = new SqliteCommand(sql, con)) {
-                    cmd.ExecuteNonQuery();
+                    return cmd.ExecuteScalar();
                 }
             }
+        }
+
+        private static void SetDBFile(string file) {
+            Registry.SetValue(@"HKEY_CURRENT_USER\Software\SolvoTor", "DBFile", file);
         }
 
         // Shows the list, as the program does, on a thread of its own; fails instead of hanging.
@@ -69,12 +73,13 @@ namespace SolvoTor.Tests {
             }
         }
 
-        // While the returned timer lives, the first modal window of type T that opens is answered.
-        private static IDisposable Answer<T>(Action<T> answer) where T : Form {
+        // While the returned timer lives, the first modal window of type T (T = Form for a message
+        // box) that opens, and that "which" accepts if given, is answered.
+        private static IDisposable Answer<T>(Action<T> answer, Func<T, bool> which = null) where T : Form {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
             timer.Tick += (sender, e) => {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible);
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(form => form.Visible && form.Modal && (which == null || which(form)));
                 if (dialog != null) {
                     timer.Stop();
                     answer(dialog);
@@ -153,6 +158,89 @@ namespace SolvoTor.Tests {
                     list.Button2.PerformClick();
                 }
             });
+        }
+
+        [Fact]
+        public void RemoveDeletesOnlyWithOK() {
+            Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values " +
+                    "('One', 'a', '2027-01-02 09:30:00', 'Scheduled'), ('Two', 'b', '2027-03-04 18:00:00', 'Stopped')");
+            WithList(list => {
+                bool asked = false;
+                using (Answer<Form>(box => { asked = true; box.DialogResult = DialogResult.Cancel; })) {
+                    list.Button4.PerformClick();
+                }
+                Assert.False(asked, "Remove with no row selected asked to delete");
+
+                list.ListView1.Items[0].Selected = true;
+                using (Answer<Form>(box => box.DialogResult = DialogResult.Cancel)) {
+                    list.Button4.PerformClick();
+                }
+                Assert.Equal(2, Rows(list).Length);
+
+                list.ListView1.Items[0].Selected = true;
+                using (Answer<Form>(box => box.DialogResult = DialogResult.OK)) {
+                    list.Button4.PerformClick();
+                }
+                Assert.Equal(new[] { "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Stopped" }, Rows(list));
+            });
+        }
+
+        [Fact]
+        public void CloneCopiesTheSelectedMessage() {
+            Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('One', 'Body one', '2027-01-02 09:30:00', 'Stopped'), ('Two', 'b', '2027-03-04 18:00:00', 'Scheduled')");
+            WithList(list => {
+                list.Button5.PerformClick();
+                Assert.Equal(2, Rows(list).Length);
+
+                list.ListView1.Items[0].Selected = true;
+                list.Button5.PerformClick();
+                string one = "One|" + new DateTime(2027, 1, 2, 9, 30, 0) + "|Stopped";
+                Assert.Equal(new[] { one, "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Scheduled", one }, Rows(list));
+                Assert.NotEqual(list.ListView1.Items[0].Tag, list.ListView1.Items[2].Tag);
+            });
+            Assert.Equal("Body one", Execute("select Body from MailingMessage where MessageID = 3"));
+        }
+
+        [Fact]
+        public void StopStopsTheSelectedMessage() {
+            Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('One', 'a', '2027-01-02 09:30:00', 'Scheduled'), ('Two', 'b', '2027-03-04 18:00:00', 'Scheduled')");
+            WithList(list => {
+                list.Button3.PerformClick();
+                Assert.Equal(new[] { "Scheduled", "Scheduled" }, list.ListView1.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text));
+
+                list.ListView1.Items[1].Selected = true;
+                list.Button3.PerformClick();
+                Assert.Equal(new[] { "Scheduled", "Stopped" }, list.ListView1.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text));
+            });
+        }
+
+        // A failed load must close the connection, or no later load can open it again.
+        [Fact]
+        public void AGoodDatabaseLoadsAfterAFailedLoad() {
+            string noTable = Path.GetTempFileName();
+            try {
+                WithList(list => {
+                    bool failed = false;
+                    SetDBFile(noTable);
+                    using (Answer<Form>(box => { failed = true; box.DialogResult = DialogResult.OK; }, form => !(form is FrmCompose)))
+                    using (Answer<FrmCompose>(compose => compose.Button2.PerformClick())) {
+                        list.Button1.PerformClick();
+                    }
+                    Assert.True(failed, "a database without the table loaded without an error");
+
+                    Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('One', 'a', '2027-01-02 09:30:00', 'Scheduled')");
+                    SetDBFile(dbFile);
+                    failed = false;
+                    using (Answer<Form>(box => { failed = true; box.DialogResult = DialogResult.OK; }, form => !(form is FrmCompose)))
+                    using (Answer<FrmCompose>(compose => compose.Button2.PerformClick())) {
+                        list.Button1.PerformClick();
+                    }
+                    Assert.False(failed, "the good database did not load");
+                    Assert.Equal(new[] { "One|" + new DateTime(2027, 1, 2, 9, 30, 0) + "|Scheduled" }, Rows(list));
+                });
+            } finally {
+                File.Delete(noTable);
+            }
         }
     }
 }
