@@ -51,15 +51,22 @@ namespace SolvoTor.Tests {
             Registry.SetValue(@"HKEY_CURRENT_USER\Software\SolvoTor", "DBFile", file);
         }
 
-        // Shows the list, as the program does, on a thread of its own; fails instead of hanging.
+        // Shows the list, as the program does, on a thread of its own.
         private static void WithList(Action<FrmMailList> body) {
+            OnWindowThread(() => {
+                using (FrmMailList list = new FrmMailList()) {
+                    list.Show();
+                    body(list);
+                }
+            });
+        }
+
+        // Runs body on an STA thread of its own; fails instead of hanging.
+        internal static void OnWindowThread(Action body) {
             Exception error = null;
             Thread thread = new Thread(() => {
                 try {
-                    using (FrmMailList list = new FrmMailList()) {
-                        list.Show();
-                        body(list);
-                    }
+                    body();
                 } catch (Exception ex) {
                     error = ex;
                 }
@@ -75,7 +82,7 @@ namespace SolvoTor.Tests {
 
         // While the returned timer lives, the first modal window of type T (T = Form for a message
         // box) that opens, and that "which" accepts if given, is answered.
-        private static IDisposable Answer<T>(Action<T> answer, Func<T, bool> which = null) where T : Form {
+        internal static IDisposable Answer<T>(Action<T> answer, Func<T, bool> which = null) where T : Form {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             timer.Interval = 100;
             timer.Tick += (sender, e) => {
