@@ -20,10 +20,8 @@ namespace SolvoTor.Tests {
         private readonly object savedDBFile;
 
         public MailListTests() {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\SolvoTor")) {
-                savedDBFile = key.GetValue("DBFile");
-                key.SetValue("DBFile", dbFile);
-            }
+            savedDBFile = Registry.GetValue(@"HKEY_CURRENT_USER\Software\SolvoTor", "DBFile", null);
+            SetDBFile(dbFile);
             Execute(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
         }
 
@@ -211,13 +209,14 @@ namespace SolvoTor.Tests {
         [Fact]
         public void StopStopsTheSelectedMessage() {
             Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('One', 'a', '2027-01-02 09:30:00', 'Scheduled'), ('Two', 'b', '2027-03-04 18:00:00', 'Scheduled')");
+            string one = "One|" + new DateTime(2027, 1, 2, 9, 30, 0), two = "Two|" + new DateTime(2027, 3, 4, 18, 0, 0);
             WithList(list => {
                 list.Button3.PerformClick();
-                Assert.Equal(new[] { "Scheduled", "Scheduled" }, list.ListView1.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text));
+                Assert.Equal(new[] { one + "|Scheduled", two + "|Scheduled" }, Rows(list));
 
                 list.ListView1.Items[1].Selected = true;
                 list.Button3.PerformClick();
-                Assert.Equal(new[] { "Scheduled", "Stopped" }, list.ListView1.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text));
+                Assert.Equal(new[] { one + "|Scheduled", two + "|Stopped" }, Rows(list));
             });
         }
 
@@ -227,22 +226,21 @@ namespace SolvoTor.Tests {
             string noTable = Path.GetTempFileName();
             try {
                 WithList(list => {
-                    bool failed = false;
+                    // Reloads through Add answered with Cancel; true when the load showed an error.
+                    Func<bool> reloadFails = () => {
+                        bool failed = false;
+                        using (Answer<Form>(box => { failed = true; box.DialogResult = DialogResult.OK; }, form => !(form is FrmCompose)))
+                        using (Answer<FrmCompose>(compose => compose.Button2.PerformClick())) {
+                            list.Button1.PerformClick();
+                        }
+                        return failed;
+                    };
                     SetDBFile(noTable);
-                    using (Answer<Form>(box => { failed = true; box.DialogResult = DialogResult.OK; }, form => !(form is FrmCompose)))
-                    using (Answer<FrmCompose>(compose => compose.Button2.PerformClick())) {
-                        list.Button1.PerformClick();
-                    }
-                    Assert.True(failed, "a database without the table loaded without an error");
+                    Assert.True(reloadFails(), "a database without the table loaded without an error");
 
                     Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('One', 'a', '2027-01-02 09:30:00', 'Scheduled')");
                     SetDBFile(dbFile);
-                    failed = false;
-                    using (Answer<Form>(box => { failed = true; box.DialogResult = DialogResult.OK; }, form => !(form is FrmCompose)))
-                    using (Answer<FrmCompose>(compose => compose.Button2.PerformClick())) {
-                        list.Button1.PerformClick();
-                    }
-                    Assert.False(failed, "the good database did not load");
+                    Assert.False(reloadFails(), "the good database did not load");
                     Assert.Equal(new[] { "One|" + new DateTime(2027, 1, 2, 9, 30, 0) + "|Scheduled" }, Rows(list));
                 });
             } finally {
