@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -187,6 +188,21 @@ namespace SolvoTor.Tests {
                     list.Button4.PerformClick();
                 }
                 Assert.Equal(new[] { "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Stopped" }, Rows(list));
+
+                // A delete that fails, here refused by a trigger, is reported, and the reload
+                // after it still shows what is stored. Each box is answered once, by whichever
+                // answer adds it to the set: the question and the error, and no load error.
+                Execute("create trigger Refuse before delete on MailingMessage begin select raise(abort, 'refused'); end");
+                Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values ('Three', 'c', '2027-05-06 07:08:00', 'Scheduled')");
+                list.ListView1.Items[0].Selected = true;
+                HashSet<Form> boxes = new HashSet<Form>();
+                using (Answer<Form>(box => box.DialogResult = DialogResult.OK, boxes.Add))
+                using (Answer<Form>(box => box.DialogResult = DialogResult.OK, boxes.Add))
+                using (Answer<Form>(box => box.DialogResult = DialogResult.OK, boxes.Add)) {
+                    list.Button4.PerformClick();
+                }
+                Assert.Equal(2, boxes.Count);
+                Assert.Equal(new[] { "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Stopped", "Three|" + new DateTime(2027, 5, 6, 7, 8, 0) + "|Scheduled" }, Rows(list));
             });
         }
 
