@@ -170,6 +170,7 @@ namespace SolvoTor.Tests {
         public void RemoveDeletesOnlyWithOK() {
             Execute("insert into MailingMessage (Subject, Body, ScheduleAt, Status) values " +
                     "('One', 'a', '2027-01-02 09:30:00', 'Scheduled'), ('Two', 'b', '2027-03-04 18:00:00', 'Stopped')");
+            string two = "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Stopped";
             WithList(list => {
                 bool asked = false;
                 using (Answer<Form>(box => { asked = true; box.DialogResult = DialogResult.Cancel; })) {
@@ -187,7 +188,7 @@ namespace SolvoTor.Tests {
                 using (Answer<Form>(box => box.DialogResult = DialogResult.OK)) {
                     list.Button4.PerformClick();
                 }
-                Assert.Equal(new[] { "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Stopped" }, Rows(list));
+                Assert.Equal(new[] { two }, Rows(list));
 
                 // A delete that fails, here refused by a trigger, is reported, and the reload
                 // after it still shows what is stored. Each box is answered once, by whichever
@@ -202,7 +203,7 @@ namespace SolvoTor.Tests {
                     list.Button4.PerformClick();
                 }
                 Assert.Equal(2, boxes.Count);
-                Assert.Equal(new[] { "Two|" + new DateTime(2027, 3, 4, 18, 0, 0) + "|Stopped", "Three|" + new DateTime(2027, 5, 6, 7, 8, 0) + "|Scheduled" }, Rows(list));
+                Assert.Equal(new[] { two, "Three|" + new DateTime(2027, 5, 6, 7, 8, 0) + "|Scheduled" }, Rows(list));
             });
         }
 
