@@ -114,35 +114,35 @@ namespace SolvoTor
 			//Label1
 			this.Label1.AutoSize = true;
 			this.Label1.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.Label1.Location = new System.Drawing.Point((int) (23.0), (int) (25.0));
+			this.Label1.Location = new System.Drawing.Point(23, 25);
 			this.Label1.Name = "Label1";
-			this.Label1.Size = new System.Drawing.Size((int) (107.0), (int) (13.0));
+			this.Label1.Size = new System.Drawing.Size(107, 13);
 			this.Label1.TabIndex = 0;
 			this.Label1.Text = "Set as start up script";
 			//ComboBox1
 			this.ComboBox1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.ComboBox1.Location = new System.Drawing.Point((int) (21.0), (int) (55.0));
+			this.ComboBox1.Location = new System.Drawing.Point(21, 55);
 			this.ComboBox1.Name = "ComboBox1";
-			this.ComboBox1.Size = new System.Drawing.Size((int) (244.0), (int) (21.0));
+			this.ComboBox1.Size = new System.Drawing.Size(244, 21);
 			this.ComboBox1.Sorted = true;
 			this.ComboBox1.TabIndex = 1;
 			//Button1
 			this.Button1.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.Button1.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.Button1.Location = new System.Drawing.Point((int) (92.0), (int) (219.0));
+			this.Button1.Location = new System.Drawing.Point(92, 219);
 			this.Button1.Name = "Button1";
 			this.Button1.TabIndex = 2;
 			this.Button1.Text = "&OK";
 			//Button2
 			this.Button2.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.Button2.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.Button2.Location = new System.Drawing.Point((int) (191.0), (int) (219.0));
+			this.Button2.Location = new System.Drawing.Point(191, 219);
 			this.Button2.Name = "Button2";
 			this.Button2.TabIndex = 3;
 			this.Button2.Text = "&Cancel";
 			//FormSet1stScript
-			this.AutoScaleBaseSize = new System.Drawing.Size((int) (5.0), (int) (13.0));
-			this.ClientSize = new System.Drawing.Size((int) (292.0), (int) (266.0));
+			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			this.ClientSize = new System.Drawing.Size(292, 266);
 			this.Controls.AddRange(new System.Windows.Forms.Control[] {this.Button2, this.Button1, this.ComboBox1, this.Label1});
 			this.Name = "FormSet1stScript";
 			this.Text = "FormSet1stScript";
