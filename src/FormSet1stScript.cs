@@ -44,11 +44,11 @@ namespace SolvoTor
 			set {
 				// The empty checks bracket the swap where event handlers would be detached from
 				// the old control and attached to the new one; none are wired here.
-				if ( (object) _Button1 != null)
+				if (_Button1 != null)
 				{
 				}
 				_Button1 = value;
-				if ( (object) _Button1 != null)
+				if (_Button1 != null)
 				{
 				}
 			}
@@ -59,11 +59,11 @@ namespace SolvoTor
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set {
-				if ( (object) _Label1 != null)
+				if (_Label1 != null)
 				{
 				}
 				_Label1 = value;
-				if ( (object) _Label1 != null)
+				if (_Label1 != null)
 				{
 				}
 			}
@@ -74,11 +74,11 @@ namespace SolvoTor
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set {
-				if ( (object) _ComboBox1 != null)
+				if (_ComboBox1 != null)
 				{
 				}
 				_ComboBox1 = value;
-				if ( (object) _ComboBox1 != null)
+				if (_ComboBox1 != null)
 				{
 				}
 			}
@@ -89,11 +89,11 @@ namespace SolvoTor
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			set {
-				if ( (object) _Button2 != null)
+				if (_Button2 != null)
 				{
 				}
 				_Button2 = value;
-				if ( (object) _Button2 != null)
+				if (_Button2 != null)
 				{
 				}
 			}
