@@ -196,7 +196,7 @@ namespace SolvoTor {
             //
             //TextBox1
             //
-            this.TextBox1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+            this.TextBox1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.TextBox1.Location = new System.Drawing.Point(90, 9);
             this.TextBox1.Name = "TextBox1";
             this.TextBox1.Size = new System.Drawing.Size(290, 20);
@@ -212,7 +212,7 @@ namespace SolvoTor {
             //
             //TextBox2
             //
-            this.TextBox2.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+            this.TextBox2.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.TextBox2.Location = new System.Drawing.Point(90, 37);
             this.TextBox2.Multiline = true;
             this.TextBox2.Name = "TextBox2";
@@ -222,7 +222,7 @@ namespace SolvoTor {
             //
             //Label3
             //
-            this.Label3.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
+            this.Label3.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             this.Label3.Location = new System.Drawing.Point(9, 188);
             this.Label3.Name = "Label3";
             this.Label3.Size = new System.Drawing.Size(80, 16);
@@ -231,7 +231,7 @@ namespace SolvoTor {
             //
             //DateTimePicker1
             //
-            this.DateTimePicker1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left);
+            this.DateTimePicker1.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             this.DateTimePicker1.CustomFormat = "yyyy-MM-dd HH:mm";
             this.DateTimePicker1.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
             this.DateTimePicker1.Location = new System.Drawing.Point(90, 185);
@@ -241,7 +241,7 @@ namespace SolvoTor {
             //
             //Button1
             //
-            this.Button1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
+            this.Button1.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.Button1.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.Button1.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button1.Location = new System.Drawing.Point(224, 222);
@@ -251,7 +251,7 @@ namespace SolvoTor {
             //
             //Button2
             //
-            this.Button2.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
+            this.Button2.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.Button2.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.Button2.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button2.Location = new System.Drawing.Point(305, 222);

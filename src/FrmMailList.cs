@@ -262,7 +262,7 @@ namespace SolvoTor {
             //
             //ListView1
             //
-            this.ListView1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+            this.ListView1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.ListView1.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.ColumnHeader1,
             this.ColumnHeader2,
@@ -292,7 +292,7 @@ namespace SolvoTor {
             //
             //Button1
             //
-            this.Button1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+            this.Button1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             this.Button1.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button1.Location = new System.Drawing.Point(379, 24);
             this.Button1.Name = "Button1";
@@ -301,7 +301,7 @@ namespace SolvoTor {
             //
             //Button2
             //
-            this.Button2.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+            this.Button2.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             this.Button2.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button2.Location = new System.Drawing.Point(379, 92);
             this.Button2.Name = "Button2";
@@ -310,7 +310,7 @@ namespace SolvoTor {
             //
             //Button3
             //
-            this.Button3.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+            this.Button3.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             this.Button3.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button3.Location = new System.Drawing.Point(379, 126);
             this.Button3.Name = "Button3";
@@ -319,7 +319,7 @@ namespace SolvoTor {
             //
             //Button4
             //
-            this.Button4.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+            this.Button4.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             this.Button4.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button4.Location = new System.Drawing.Point(379, 160);
             this.Button4.Name = "Button4";
@@ -328,7 +328,7 @@ namespace SolvoTor {
             //
             //Button5
             //
-            this.Button5.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right);
+            this.Button5.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
             this.Button5.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button5.Location = new System.Drawing.Point(379, 58);
             this.Button5.Name = "Button5";
@@ -337,7 +337,7 @@ namespace SolvoTor {
             //
             //ThreeDLine1
             //
-            this.ThreeDLine1.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
+            this.ThreeDLine1.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             this.ThreeDLine1.Location = new System.Drawing.Point(18, 195);
             this.ThreeDLine1.Name = "ThreeDLine1";
             this.ThreeDLine1.Orientation = SolvoTor.ThreeDLine.tOrientation.Horizontal;
@@ -346,7 +346,7 @@ namespace SolvoTor {
             //
             //Button6
             //
-            this.Button6.Anchor = (System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
+            this.Button6.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right;
             this.Button6.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.Button6.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.Button6.Location = new System.Drawing.Point(378, 204);
